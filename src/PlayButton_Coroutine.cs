@@ -228,9 +228,9 @@ public class PlayButton_Coroutine : MonoBehaviour
     //ビセック方程式
     void Vicsek3D(int i)
     {
-        // Moves along the direction set in the previous step, which NextFlame has already copied
-        // into PreDir, so position and heading both come from one state.
-        Vector3 A = Quaternion.Euler(NextDir[i]) * Vector3.up;
+        // Moves along PreDir, the direction that StartPosition or the previous step's NextFlame
+        // set, so position and heading both come from one state.
+        Vector3 A = Quaternion.Euler(PreDir[i]) * Vector3.up;
         NextPos[i] = PrePos[i] + Speed * A; 
         // 57.29578 is degrees per radian, so Noise is a width in radians: Noise 0.1 gives a random
         // turn of up to ±0.05 rad, about ±2.86°, around the neighbour average.
