@@ -894,9 +894,9 @@ public class PlayButton_Coroutine : MonoBehaviour
             // AppendText adds to an existing file or creates a new one.
             var newFile = new FileInfo(inputPath.text + "/" + inputName.text + ".csv");
             StreamWriter Writer = newFile.AppendText();
-            // The header goes into list itself at index 0 and stays there. The next save inserts
-            // another one and writes every row again.
-            list.Insert(0,"\"N\",\"L\",\"v\",\"r\",\"η\",\"minOP\",\"MaxOP\",\"OP\"," );
+            // The header goes into the file before the rows. list holds only the rows, and each
+            // save writes every row again.
+            Writer.WriteLine("\"N\",\"L\",\"v\",\"r\",\"η\",\"minOP\",\"MaxOP\",\"OP\"," );
             for (int i = 0; i < list.Count; i++)
             {
                 //改行をしないと文字が横に並んでる
