@@ -652,7 +652,8 @@ public class PlayButton_Coroutine : MonoBehaviour
         public void Method()
         {
             //数
-            ActuallyNumFish = (int.Parse(NumSlider.text));
+            // Kept within NminValue..NmaxValue, as the particle arrays hold numFish (10000).
+            ActuallyNumFish = Mathf.Clamp(int.Parse(NumSlider.text), NminValue, NmaxValue);
             Debug.Log(ActuallyNumFish);
             // The entered size is the full edge length, rounded to 0.1. tankSize is half of it,
             // because the box spans -tankSize..tankSize: 5 → 2.5. The orthographic camera size is

@@ -122,6 +122,10 @@ public class SimulationTests
 
         Assert.Equal(0, before.childCount);
         Assert.Equal(20, script.allFish[0].transform.parent.childCount);
+
+        Enter(script, "NumSlider", "20000", "Method");
+
+        Assert.Equal(10000, script.ActuallyNumFish);
     }
 
     [Fact]
