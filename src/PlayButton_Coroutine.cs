@@ -133,6 +133,8 @@ public class PlayButton_Coroutine : MonoBehaviour
     //ファイルがあったら「追記」なかったら作成
     
     List<string> list = new List<string>();
+    // How many rows of list each file already holds, by its full path.
+    Dictionary<string, int> savedRows = new Dictionary<string, int>();
 
     //計測区間の文字入力
     [Header("計測区間")]
@@ -866,6 +868,14 @@ public class PlayButton_Coroutine : MonoBehaviour
                 Destroy(Plots[Plots.Count - 1]);
                 Plots.RemoveAt(Plots.Count - 1);
                 list.RemoveAt(list.Count - 1);
+                // A saved row stays in its file, and the next row takes its place in list.
+                foreach (string path in new List<string>(savedRows.Keys))
+                {
+                    if (savedRows[path] > list.Count)
+                    {
+                        savedRows[path] = list.Count;
+                    }
+                }
             }
         }
 
@@ -895,10 +905,14 @@ public class PlayButton_Coroutine : MonoBehaviour
             // AppendText adds to an existing file or creates a new one.
             var newFile = new FileInfo(inputPath.text + "/" + inputName.text + ".csv");
             StreamWriter Writer = newFile.AppendText();
-            // The header goes into the file before the rows. list holds only the rows, and each
-            // save writes every row again.
-            Writer.WriteLine("\"N\",\"L\",\"v\",\"r\",\"η\",\"minOP\",\"MaxOP\",\"OP\"," );
-            for (int i = 0; i < list.Count; i++)
+            // The header goes only into an empty file. list holds only the rows, and each save
+            // writes those that no earlier save wrote to this file.
+            if (Writer.BaseStream.Length == 0)
+            {
+                Writer.WriteLine("\"N\",\"L\",\"v\",\"r\",\"η\",\"minOP\",\"MaxOP\",\"OP\"," );
+            }
+            savedRows.TryGetValue(newFile.FullName, out int saved);
+            for (int i = saved; i < list.Count; i++)
             {
                 //改行をしないと文字が横に並んでる
                 Writer.WriteLine(list[i]);
@@ -906,6 +920,7 @@ public class PlayButton_Coroutine : MonoBehaviour
             }
             Writer.Flush();
             Writer.Close();
+            savedRows[newFile.FullName] = list.Count;
             Debug.Log("Save Completed");
         }
 

@@ -245,7 +245,7 @@ public class SimulationTests
     }
 
     [Fact]
-    public void EachSaveWritesOneHeaderAndTheRowsSoFar()
+    public void EachFileGetsOneHeaderAndEachRowOnce()
     {
         PlayButton_Coroutine script = Open();
         script.SendMessage("FilePath");
@@ -254,20 +254,21 @@ public class SimulationTests
 
         string folder = Directory.CreateTempSubdirectory().FullName;
         Type(script, "inputPath", folder);
-        foreach (string name in new[] { "a", "b" })
-        {
-            Measure(script);
-            Type(script, "inputName", name);
-            script.SendMessage("SaveButton");
-        }
+        Measure(script);
+        Enter(script, "inputName", "a", "SaveButton");
+        Measure(script);
+        Enter(script, "inputName", "b", "SaveButton");
+        // The second row, saved to b, is taken back, and a third takes its place in the rows.
+        script.SendMessage("DeleteData");
+        Measure(script);
+        Enter(script, "inputName", "a", "SaveButton");
+        Enter(script, "inputName", "b", "SaveButton");
 
         string[] a = File.ReadAllLines(Path.Combine(folder, "a.csv")), b = File.ReadAllLines(Path.Combine(folder, "b.csv"));
         Directory.Delete(folder, true);
-        Assert.Equal(2, a.Length);
-        Assert.Equal(3, b.Length);
-        Assert.Equal(Header, a[0]);
+        Assert.Equal(4, b.Length);
         Assert.Equal(Header, b[0]);
-        Assert.Equal(a[1], b[1]);
+        Assert.Equal(new[] { Header, b[1], b[3] }, a);
         Assert.StartsWith("\"100\",\"5.0\",\"0.03\",\"1.00\",\"0.1\",\"2\",\"4\",\"", b[2]);
     }
 
