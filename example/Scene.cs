@@ -20,7 +20,6 @@ public static class Scene
                 field.SetValue(script, addComponent.MakeGenericMethod(field.FieldType).Invoke(new GameObject(field.Name), null));
             }
         }
-        Camera.main = script.m_OrthographicCamera;
 
         script.fishPrefab = new GameObject("fishPrefab");
         new GameObject("Body").transform.SetParent(script.fishPrefab.transform);

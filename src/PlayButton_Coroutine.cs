@@ -184,7 +184,7 @@ public class PlayButton_Coroutine : MonoBehaviour
         {
             allFish[i].transform.position = PrePos[i];
             allFish[i].transform.localEulerAngles = PreDir[i];
-            Vector3 DirColar = Camera.main.ScreenToWorldPoint(PreDir[i]);
+            Vector3 DirColar = PreDir[i];
 
             // Maps a -180..180 angle to hue 0..1.
             Color col = Color.HSVToRGB(((180f + DirColar.y) / 360), 1f, 1f);

@@ -156,20 +156,7 @@ namespace UnityEngine
 
     public class Camera : MonoBehaviour
     {
-        // The screen that ScreenToWorldPoint assumes, in pixels.
-        const float ScreenWidth = 1920, ScreenHeight = 1080;
-
-        /// <summary>The scene's camera.</summary>
-        public static Camera main { get; set; }
-
         public float orthographicSize = 5;
-
-        /// <summary>Orthographic projection: the screen spans 2·orthographicSize in height about the camera's position; z is the distance in front of it.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            float height = 2 * orthographicSize, width = height * ScreenWidth / ScreenHeight;
-            return transform.position + new Vector3((position.x / ScreenWidth - 0.5f) * width, (position.y / ScreenHeight - 0.5f) * height, position.z);
-        }
     }
 
     public class Material
