@@ -234,15 +234,15 @@ public class PlayButton_Coroutine : MonoBehaviour
         // set, so position and heading both come from one state.
         Vector3 A = Quaternion.Euler(PreDir[i]) * Vector3.up;
         NextPos[i] = PrePos[i] + Speed * A; 
-        // 57.29578 is degrees per radian, so Noise is a width in radians: Noise 0.1 gives a random
-        // turn of up to ±0.05 rad, about ±2.86°, around the neighbour average.
-        NextDir[i] = AverageRotation[i] + new Vector3(0,57.29578f * Random.Range(-Noise / 2, Noise / 2), 57.29578f * Random.Range(-NoiseZehta / 2, NoiseZehta / 2)); 
+        // Mathf.Rad2Deg turns radians into degrees, so Noise is a width in radians: Noise 0.1 gives
+        // a random turn of up to ±0.05 rad, about ±2.86°, around the neighbour average.
+        NextDir[i] = AverageRotation[i] + new Vector3(0,Mathf.Rad2Deg * Random.Range(-Noise / 2, Noise / 2), Mathf.Rad2Deg * Random.Range(-NoiseZehta / 2, NoiseZehta / 2)); 
     }
     void Vicsek(int i)
     {
         Vector3 A = Quaternion.Euler(NextDir[i]) * Vector3.forward;
         NextPos[i] = PrePos[i] + Speed * A;
-        NextDir[i] = AverageRotation[i] + new Vector3(0,57.29578f * Random.Range(-Noise / 2, Noise / 2), 0);
+        NextDir[i] = AverageRotation[i] + new Vector3(0,Mathf.Rad2Deg * Random.Range(-Noise / 2, Noise / 2), 0);
 
         }
     //相互作用半径で近接する粒子集合の計算
@@ -776,13 +776,13 @@ public class PlayButton_Coroutine : MonoBehaviour
                 for (int q = 0; q < ActuallyNumFish; q++)
                 {
                     Vector3 dir = PreDir[q];
-                    i += Mathf.Cos(Mathf.PI / 180f * dir.y);
+                    i += Mathf.Cos(Mathf.Deg2Rad * dir.y);
                 }
 
                 for (int q = 0; q < ActuallyNumFish; q++)
                 {
                     Vector3 dir = PreDir[q];
-                    j += Mathf.Sin(Mathf.PI / 180f * dir.y);
+                    j += Mathf.Sin(Mathf.Deg2Rad * dir.y);
                 }
 
                 // 2D version: only the azimuth y counts.
@@ -801,19 +801,19 @@ public class PlayButton_Coroutine : MonoBehaviour
                 for (int e = 0; e < ActuallyNumFish; e++)
                 {
                     Vector3 dir = PreDir[e];
-                    i += Mathf.Cos(Mathf.PI / 180f * dir.y) * Mathf.Sin(Mathf.PI / 180f * dir.z);
+                    i += Mathf.Cos(Mathf.Deg2Rad * dir.y) * Mathf.Sin(Mathf.Deg2Rad * dir.z);
                 }
 
                 for (int e = 0; e < ActuallyNumFish; e++)
                 {
                     Vector3 dir = PreDir[e];
-                    j += Mathf.Sin(Mathf.PI / 180f * dir.y) * Mathf.Sin(Mathf.PI / 180f * dir.z);
+                    j += Mathf.Sin(Mathf.Deg2Rad * dir.y) * Mathf.Sin(Mathf.Deg2Rad * dir.z);
                 }
 
                 for (int e = 0; e < ActuallyNumFish; e++)
                 {
                     Vector3 dir = PreDir[e];
-                    k += Mathf.Cos(Mathf.PI / 180f * dir.z);
+                    k += Mathf.Cos(Mathf.Deg2Rad * dir.z);
                 }
 
                 // Length of the mean unit heading: 1 when all particles point the same way, near 0
