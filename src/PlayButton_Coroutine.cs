@@ -715,11 +715,11 @@ public class PlayButton_Coroutine : MonoBehaviour
             {
                 var pos = new Vector3(Random.Range(-tankSize, tankSize), 0, Random.Range(-tankSize, tankSize));
                 allFish[i] = Instantiate(fishPrefab, Vector3.zero,
-                    Quaternion.Euler(0, (float)(Random.Range(-180, 180)), 0));
+                    Quaternion.Euler(0, Random.Range(-180, 180), 0));
                 allFish[i].transform.SetParent(Boids);
                 // The marker sprite scales with tankSize, so it keeps the same size relative to
                 // the box.
-                allFish[i].transform.GetChild(1).gameObject.transform.localScale = new Vector3(9f * ((float)tankSize / 500), 6f * ((float)tankSize / 500), 1f);
+                allFish[i].transform.GetChild(1).gameObject.transform.localScale = new Vector3(9f * (tankSize / 500), 6f * (tankSize / 500), 1f);
                 allFish[i].transform.position = Boids.transform.position + pos;
 
             }
@@ -743,7 +743,7 @@ public class PlayButton_Coroutine : MonoBehaviour
                 allFish[i].transform.GetChild(0).GetComponent<Renderer>().material.color = color;
                 
                 allFish[i].transform.SetParent(Boids);
-                allFish[i].transform.GetChild(1).gameObject.transform.localScale = new Vector3(9f * ((float)tankSize / 500), 6f * ((float)tankSize / 500), 1f);
+                allFish[i].transform.GetChild(1).gameObject.transform.localScale = new Vector3(9f * (tankSize / 500), 6f * (tankSize / 500), 1f);
                 allFish[i].transform.position = Boids.transform.position + pos;
                 
             }
@@ -848,7 +848,7 @@ public class PlayButton_Coroutine : MonoBehaviour
         {
             // Maps Noise 0..5.5 and average order 0..1.1 onto a 330-pixel plot area. Noise 2.75
             // with order 0.55 lands at (165, 165).
-            Vector2 PlotArea = new Vector2(((float) Noise / 5.5f) * 330, ((float) AverageOP / 1.1f) * 330);
+            Vector2 PlotArea = new Vector2((Noise / 5.5f) * 330, (AverageOP / 1.1f) * 330);
             var img = Point.GetComponent<Image>();
             img.color = new Color(((float)red) / 255, ((float)Green)/255, ((float)Blue)/255, 0.6f);
             Debug.Log(img.color);
