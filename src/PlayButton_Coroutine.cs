@@ -184,10 +184,9 @@ public class PlayButton_Coroutine : MonoBehaviour
         {
             allFish[i].transform.position = PrePos[i];
             allFish[i].transform.localEulerAngles = PreDir[i];
-            Vector3 DirColar = PreDir[i];
 
             // Maps a -180..180 angle to hue 0..1.
-            Color col = Color.HSVToRGB(((180f + DirColar.y) / 360), 1f, 1f);
+            Color col = Color.HSVToRGB(((180f + PreDir[i].y) / 360), 1f, 1f);
             
             allFish[i].transform.GetChild(0).GetComponent<Renderer>().material.color = col;
             allFish[i].transform.GetChild(1).GetComponent<SpriteRenderer>().color = col;
@@ -282,10 +281,8 @@ public class PlayButton_Coroutine : MonoBehaviour
         u = z/Count; 
         // Atan2 of the horizontal length against z gives the polar angle in 0..π, with no loss of
         // precision near the poles. Atan2(sinη, cosη) gives the azimuth in -π..π.
-        float Average = Mathf.Atan2(Mathf.Sqrt(cosη * cosη +sinη*sinη), u); 
-        float Average1 = Mathf.Atan2(sinη, cosη); 
-        rotationX = Average * Mathf.Rad2Deg; 
-        rotationY = Average1 * Mathf.Rad2Deg; 
+        rotationX = Mathf.Atan2(Mathf.Sqrt(cosη * cosη +sinη*sinη), u) * Mathf.Rad2Deg; 
+        rotationY = Mathf.Atan2(sinη, cosη) * Mathf.Rad2Deg; 
         // Stored in the same (0, azimuth, polar) Euler layout that Vicsek3D and draw read from
         // PreDir.
         AverageRotation[i] = new Vector3(0, rotationY, rotationX); 
@@ -330,9 +327,8 @@ public class PlayButton_Coroutine : MonoBehaviour
 
             Within = false;
             DefaultFishPos = PrePos[A];
-            Vector3 v = Vector3.zero;
             RelativeFishPos = DefaultFishPos;
-            v = PrePos[i] - RelativeFishPos;
+            Vector3 v = PrePos[i] - RelativeFishPos;
             //fishPos[i]-defaultFishposが自分とのベクトルを終える
             if (v.sqrMagnitude <= dis)
             {
@@ -418,9 +414,8 @@ public class PlayButton_Coroutine : MonoBehaviour
             {
                 // Only a local copy is shifted. PrePos[A] itself is never moved.
                 DefaultFishPos.y = posY + j * 2 * tankSize;
-                Vector3 v = Vector3.zero;
                 RelativeFishPos = DefaultFishPos;
-                v = PrePos[i] - RelativeFishPos;
+                Vector3 v = PrePos[i] - RelativeFishPos;
                 //fishPos[i]-defaultFishposが自分とのベクトルを終える
                 if (v.sqrMagnitude <= dis)
                 {
