@@ -265,13 +265,13 @@ public class PlayButton_Coroutine : MonoBehaviour
         { 
             if (WideDistance3D(sqrMagnitude, i, e)) 
             { 
-                Vector3 PreDir = this.PreDir[e]; 
-                // PreDir.y is read as the azimuth and PreDir.z as the polar angle, both in
-                // degrees. Each neighbour adds a unit vector, so opposite headings cancel instead
-                // of averaging to a middle angle.
-                x += Mathf.Cos(Mathf.Deg2Rad*PreDir.y)*Mathf.Sin(Mathf.Deg2Rad*PreDir.z); 
-                y += Mathf.Sin(Mathf.Deg2Rad*PreDir.y)*Mathf.Sin(Mathf.Deg2Rad*PreDir.z); 
-                z += Mathf.Cos(Mathf.Deg2Rad*PreDir.z);
+                Vector3 dir = PreDir[e]; 
+                // dir.y is read as the azimuth and dir.z as the polar angle, both in degrees. Each
+                // neighbour adds a unit vector, so opposite headings cancel instead of averaging to
+                // a middle angle.
+                x += Mathf.Cos(Mathf.Deg2Rad*dir.y)*Mathf.Sin(Mathf.Deg2Rad*dir.z); 
+                y += Mathf.Sin(Mathf.Deg2Rad*dir.y)*Mathf.Sin(Mathf.Deg2Rad*dir.z); 
+                z += Mathf.Cos(Mathf.Deg2Rad*dir.z);
                 Count++;
             } 
         } 
