@@ -231,16 +231,16 @@ public class PlayButton_Coroutine : MonoBehaviour
     {
         // Moves along PreDir, the direction that StartPosition or the previous step's NextFlame
         // set, so position and heading both come from one state.
-        Vector3 A = Quaternion.Euler(PreDir[i]) * Vector3.up;
-        NextPos[i] = PrePos[i] + Speed * A; 
+        Vector3 heading = Quaternion.Euler(PreDir[i]) * Vector3.up;
+        NextPos[i] = PrePos[i] + Speed * heading; 
         // Mathf.Rad2Deg turns radians into degrees, so Noise is a width in radians: Noise 0.1 gives
         // a random turn of up to ±0.05 rad, about ±2.86°, around the neighbour average.
         NextDir[i] = AverageRotation[i] + new Vector3(0,Mathf.Rad2Deg * Random.Range(-Noise / 2, Noise / 2), Mathf.Rad2Deg * Random.Range(-NoiseZehta / 2, NoiseZehta / 2)); 
     }
     void Vicsek(int i)
     {
-        Vector3 A = Quaternion.Euler(NextDir[i]) * Vector3.forward;
-        NextPos[i] = PrePos[i] + Speed * A;
+        Vector3 heading = Quaternion.Euler(NextDir[i]) * Vector3.forward;
+        NextPos[i] = PrePos[i] + Speed * heading;
         NextDir[i] = AverageRotation[i] + new Vector3(0,Mathf.Rad2Deg * Random.Range(-Noise / 2, Noise / 2), 0);
 
         }
