@@ -898,15 +898,15 @@ public class PlayButton_Coroutine : MonoBehaviour
         public void SaveButton()
         {
             // AppendText adds to an existing file or creates a new one.
-            var newFile = new FileInfo(inputPath.text + "/" + inputName.text + ".csv");
-            StreamWriter Writer = newFile.AppendText();
+            var file = new FileInfo(inputPath.text + "/" + inputName.text + ".csv");
+            StreamWriter Writer = file.AppendText();
             // The header goes only into an empty file. list holds only the rows, and each save
             // writes those that no earlier save wrote to this file.
             if (Writer.BaseStream.Length == 0)
             {
                 Writer.WriteLine("\"N\",\"L\",\"v\",\"r\",\"η\",\"minOP\",\"MaxOP\",\"OP\"," );
             }
-            savedRows.TryGetValue(newFile.FullName, out int saved);
+            savedRows.TryGetValue(file.FullName, out int saved);
             for (int i = saved; i < list.Count; i++)
             {
                 //改行をしないと文字が横に並んでる
@@ -915,7 +915,7 @@ public class PlayButton_Coroutine : MonoBehaviour
             }
             Writer.Flush();
             Writer.Close();
-            savedRows[newFile.FullName] = list.Count;
+            savedRows[file.FullName] = list.Count;
             Debug.Log("Save Completed");
         }
 
