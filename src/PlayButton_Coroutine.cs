@@ -412,7 +412,7 @@ public class PlayButton_Coroutine : MonoBehaviour
             float posY = DefaultFishPos.y;
             for (int j = -1; j <= 1; j++)
             {
-                // Only a local copy is shifted. PrePos[A] itself is never moved.
+                // Only the copy in DefaultFishPos is shifted. PrePos[A] itself is never moved.
                 DefaultFishPos.y = posY + j * 2 * tankSize;
                 RelativeFishPos = DefaultFishPos;
                 Vector3 v = PrePos[i] - RelativeFishPos;
